@@ -31,7 +31,7 @@ namespace HospitalSecureInstaller
                     Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), update,
                     startupBox.Checked, systemPermissionBox.Checked, desktopShortcutBox.Checked, protectInstallBox.Checked, out message);
             }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is ArgumentException || ex is NotSupportedException)
             {
                 done = false;
                 message = (update ? "Bijwerken mislukt: " : "Installeren mislukt: ") + ex.Message;
