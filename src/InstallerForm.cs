@@ -145,9 +145,7 @@ namespace HospitalSecureInstaller
         private static string DefaultInstallPath()
         {
             string programFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
-            string preferred = Path.Combine(programFiles, "Hospital Secure");
-            if (Directory.Exists(preferred)) return preferred;
-            return preferred;
+            return Path.Combine(programFiles, "Hospital Secure");
         }
         private void Browse()
         {
